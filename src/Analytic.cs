@@ -24,14 +24,13 @@ public class Analytic
         int scorek = (int)(score / 1000.0f);
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "gameworld" + GameData.Instance.CurrentWorldId, score);
 
-        // These parameters are built here but are not passed to either logging call.
         var eventParam = new Dictionary<string, object>();
         var curr = GameData.Instance;
         eventParam.Add("score", score);
         eventParam.Add("engine", curr.CurrentWorld.car.EngineLevel);
         eventParam.Add("nitro", curr.CurrentWorld.car.NitroLevel);
         eventParam.Add("config", GameSettings.Instance.ConfigIndex);
-        FB.LogAppEvent("Finish_World_" + GameData.Instance.CurrentWorldId + "_" + scorek);
+        FB.LogAppEvent("Finish_World_" + GameData.Instance.CurrentWorldId + "_" + scorek, parameters: eventParam);
     }
 
     public static void LogException(System.Exception ex)
@@ -81,6 +80,8 @@ public class Analytic
 
     public static void CarPurchased(int carId)
     {
+        GameAnalytics.NewDesignEvent("Purchase:Car" + carId);
+        FB.LogAppEvent("CarPurchased_" + carId);
     }
 
     public static void MiniGameWon(int amount)

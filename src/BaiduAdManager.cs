@@ -65,7 +65,6 @@ public class BaiduAdManager : MonoBehaviour
         if (BaiduAds.videoAd.IsAdPlayable()) {
             BaiduAds.videoAd.PlayAdVideo();
         }
-        BaiduAds.videoAd.PlayAdVideo();
     }
     
     public bool IsRewardVideoAvailable()
@@ -100,9 +99,8 @@ public class BaiduAdManager : MonoBehaviour
 
     void Update( )
     {
-        // GetKey is true on every frame while Escape is held, so ShowExitAd can run on several
-        // frames in a row.
-        if(Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only in the frame Escape goes down, so one press shows the exit ad once.
+        if(Input.GetKeyDown(KeyCode.Escape))
             ShowExitAd();
     }
 

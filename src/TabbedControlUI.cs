@@ -55,5 +55,6 @@ public class TabbedControlUI : MonoBehaviour {
             }
             index++;
         }
+        OnPageSelected(pageNum);
     }
 }

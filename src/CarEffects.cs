@@ -1,0 +1,10 @@
+// The game's car effects.
+using UnityEngine;
+
+public class CarEffects : MonoBehaviour {
+    [SerializeField] private ParticleSystem upgradeParticles;
+
+    public void PlayUpgradeEffect() {
+        upgradeParticles.Play();
+    }
+}

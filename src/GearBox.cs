@@ -1,0 +1,8 @@
+// The game's gearbox.
+using UnityEngine;
+
+public class GearBox : MonoBehaviour {
+    public enum State { Normal, Destroy }
+
+    public State CurrentState;
+}

@@ -1,0 +1,10 @@
+// The game's vibration feedback.
+using UnityEngine;
+
+public static class TapticFeedback {
+    public static void ButtonClick() {
+        if (GameData.Instance.VibroEnabled) {
+            Handheld.Vibrate();
+        }
+    }
+}
