@@ -158,7 +158,9 @@ static class Program {
             var dot = Make("Dot", world, typeof(RectTransform));
             dot.transform.localPosition = new Vector3(0, 300 * id, 0);
             var button = Button("Button", world, () => map.ClickedToWorld(worldId), typeof(MapLocationButtonUI));
-            Set(button.GetComponent<MapLocationButtonUI>(), "highlight", Make("Highlight", button.transform), "currentMark", Make("Current", button.transform),
+            var highlight = Make("Highlight", button.transform);
+            highlight.SetActive(false);
+            Set(button.GetComponent<MapLocationButtonUI>(), "highlight", highlight, "currentMark", Make("Current", button.transform),
                 "lockIcon", Make("Lock", button.transform), "button", button.GetComponent<Button>());
             locations.Add(new MapScreenUI.MapLocation {
                 progressLine = (RectTransform)line.transform, progressImage = line.GetComponent<Image>(), shadow = Add<Image>("Shadow", world),
