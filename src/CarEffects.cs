@@ -1,4 +1,3 @@
-// The game's car effects.
 using UnityEngine;
 
 public class CarEffects : MonoBehaviour {

@@ -1,4 +1,3 @@
-// The game's controller.
 using UnityEngine;
 using DoozyUI;
 

@@ -1,4 +1,3 @@
-// The game's settings.
 using UnityEngine;
 
 public class GameSettings : MonoBehaviour {

@@ -1,4 +1,3 @@
-// The game's main UI.
 using UnityEngine;
 using DoozyUI;
 

@@ -1,4 +1,3 @@
-// The game's gearbox.
 using UnityEngine;
 
 public class GearBox : MonoBehaviour {

@@ -1,4 +1,3 @@
-// The game's gears config.
 public class GearsConfig {
     public int MaxGears = 6;
 }

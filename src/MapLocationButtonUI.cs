@@ -1,4 +1,3 @@
-// The game's map world button.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-// The game's player car.
 using UnityEngine;
 
 public class PlayerCar : MonoBehaviour {

@@ -1,4 +1,3 @@
-// The game's current player holder.
 using UniRx;
 
 public class PlayerProxy {

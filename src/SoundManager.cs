@@ -1,4 +1,3 @@
-// The game's sound manager.
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour {

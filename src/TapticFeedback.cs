@@ -1,4 +1,3 @@
-// The game's vibration feedback.
 using UnityEngine;
 
 public static class TapticFeedback {

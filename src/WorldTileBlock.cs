@@ -1,4 +1,3 @@
-// The game's road tile.
 using UnityEngine;
 
 public class WorldTileBlock : MonoBehaviour {

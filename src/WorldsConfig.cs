@@ -1,4 +1,3 @@
-// The game's worlds config.
 using System.Collections.Generic;
 
 public class WorldsConfig {

@@ -4,7 +4,7 @@ using Xunit;
 public class RewardTests {
     [Fact]
     public void OfflineRewardAfterTimeAwayIsCollected() {
-        var game = new Game("wait 0.2\nshow UI/DailyReward\ntap UI/DailyReward/Collect\nshow UI\n", Game.Ago(200) + "Coins=10\n");
+        var game = new Game("wait 0.2\nshow UI/DailyReward\ntap UI/DailyReward/Collect\ntap UI/DailyReward/Collect\nshow UI\n", Game.Ago(200) + "Coins=10\n");
         Assert.Contains("DailyReward/Reward (0, 0, 0) text=\"100\"", game.Output);
         Assert.Contains("DailyReward/RewardDouble (0, 0, 0) text=\"200\"", game.Output);
         Assert.Contains("UI/Coins (0, 0, 0) playing", game.Output);
