@@ -148,8 +148,10 @@ public class WorldMaker : MonoBehaviour {
         Vector3 p1 = Vector3.zero + new Vector3(-40, cloudStartHeight, 100f);
 
         latestPointCloud = p1;
-        // Reads player, so Start must run the CurrentPlayer subscription before InitCloud.
-        prevPos = player.transform.position;
+        // player is still null when Start runs before a car is there; UpdateCloud waits for it.
+        if (player != null) {
+            prevPos = player.transform.position;
+        }
     }
 
     void UpdateCloud() {

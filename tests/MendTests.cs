@@ -11,11 +11,14 @@ public class MendTests {
 
     static GameObject Build() {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.GetTempFileName());
-        var scene = (GameObject)Assembly.Load("Example").GetType("Program").GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        var scene = NewScene();
         scene.SetActive(true);
         UnityEngine.Application.RunFrame(1 / 60f);
         return scene;
     }
+
+    static GameObject NewScene() =>
+        (GameObject)Assembly.Load("Example").GetType("Program").GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
     [Fact]
     public void FinishRaceSendsItsParametersAndCarPurchasedReachesBothServices() {
@@ -36,5 +39,20 @@ public class MendTests {
         Scene.transform.Find("UI/Tabs").GetComponent<TabbedControlUI>().OnPageSelected += page => selected = page;
         Scene.transform.Find("UI/Tabs/SettingsTab").GetComponent<Button>().OnPointerClick();
         Assert.Equal(1, selected);
+    }
+
+    [Fact]
+    public void WorldMakerStartsBeforeTheCarIsThere() {
+        PlayerProxy.Instance.CurrentPlayer.Value = null;
+        var scene = NewScene();
+        scene.transform.Find("Car").gameObject.SetActive(false);
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        scene.SetActive(true);
+        UnityEngine.Application.RunFrame(1 / 60f);
+        Console.SetOut(console);
+        scene.SetActive(false);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 }
