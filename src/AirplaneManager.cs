@@ -28,7 +28,7 @@ public class AirplaneManager : MonoBehaviour
     /// <summary>
     /// Starts as Undefined so that the first SetState call with any real state is applied.
     /// </summary>
-    private State currnetState = State.Undefined;
+    private State currentState = State.Undefined;
 
     void Start()
     {
@@ -65,7 +65,7 @@ public class AirplaneManager : MonoBehaviour
     {
         // Repeated requests for the current state are ignored, so the Flyaway tween is never
         // started twice.
-        if (currnetState == newState)
+        if (currentState == newState)
             return;
 
         switch(newState)
@@ -92,12 +92,12 @@ public class AirplaneManager : MonoBehaviour
                 break;
         }
 
-        currnetState = newState;
+        currentState = newState;
     }
 
     void LateUpdate()
     {
-        switch (currnetState)
+        switch (currentState)
         {
             case State.PreArmed:
                 // The jet appears only once the car climbs above minimalHeight, and it flies off
