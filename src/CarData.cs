@@ -13,13 +13,13 @@ public class CarData {
     public int GetNextEnginePrice() => config.EnginePrice * EngineLevel;
     public int GetNextGearsPrice() => config.GearsPrice * GearsLevel;
     public int GetNextAeroPrice() => config.AeroPrice * AeroLevel;
-    public int GetNextNtroPrice() => config.NitroPrice * NitroLevel;
+    public int GetNextNitroPrice() => config.NitroPrice * NitroLevel;
 
     // No caps here (the UI hides capped buttons); the caller saves.
     public void UpgradeEngine(bool free) { Upgrade(ref EngineLevel, GetNextEnginePrice(), "Engine", free); }
     public void UpgradeGears(bool free) { Upgrade(ref GearsLevel, GetNextGearsPrice(), "Gears", free); }
     public void UpgradeAero(bool free) { Upgrade(ref AeroLevel, GetNextAeroPrice(), "Aero", free); }
-    public void UpgradeNitroLevel(bool free) { Upgrade(ref NitroLevel, GetNextNtroPrice(), "Nitro", free); }
+    public void UpgradeNitroLevel(bool free) { Upgrade(ref NitroLevel, GetNextNitroPrice(), "Nitro", free); }
 
     void Upgrade(ref int level, int price, string part, bool free) {
         if (GameData.Instance.Pay(price, free)) Analytic.UserUpgrade(part, ++level);

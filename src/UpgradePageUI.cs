@@ -125,10 +125,10 @@ public class UpgradePageUI : MonoBehaviour {
                 if(worldConfig.MaxNitro > 0) {
                     currentStat.text += "/" + worldConfig.MaxNitro;
                 }
-                var nitroP = gameData.CurrentWorld.car.GetNextNtroPrice();
+                var nextNitroPrice = gameData.CurrentWorld.car.GetNextNitroPrice();
 
-                upgradeButton.interactable = nitroP <= current;
-                upgradePrice.text = nitroP.ToString();
+                upgradeButton.interactable = nextNitroPrice <= current;
+                upgradePrice.text = nextNitroPrice.ToString();
                 if(gameData.CurrentWorld.GetConfig().MaxNitro > 0) {
                     upgradeButton.gameObject.SetActive(gameData.CurrentWorld.GetConfig().MaxNitro > gameData.CurrentWorld.car.NitroLevel);
                 }
