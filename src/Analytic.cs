@@ -104,16 +104,16 @@ public class Analytic
         FB.LogAppEvent("HaveDeviceNotifyToken");
     }
 
-    public static void UnlockedWorld(int wrldId)
+    public static void UnlockedWorld(int worldId)
     {
-        GameAnalytics.NewDesignEvent("Unlock:World" + wrldId);
-        FB.LogAppEvent("UnlockWorld_" + wrldId);
+        GameAnalytics.NewDesignEvent("Unlock:World" + worldId);
+        FB.LogAppEvent("UnlockWorld_" + worldId);
     }
 
-    public static void SelectWorld(int wrldId)
+    public static void SelectWorld(int worldId)
     {
-        GameAnalytics.NewDesignEvent("Select:World" + wrldId);
-        FB.LogAppEvent("SelectWorld_" + wrldId);
+        GameAnalytics.NewDesignEvent("Select:World" + worldId);
+        FB.LogAppEvent("SelectWorld_" + worldId);
     }
 
 }

@@ -140,9 +140,9 @@ public class MapScreenUI : MonoBehaviour {
     /// </summary>
     public void HighlightLast() {
         int lastWorld = gameData.GetLastUnlockedWorldId();
-        var LastMapLocation = locations.Find(p => p.locationId == lastWorld);
-        if(LastMapLocation != null) {
-            LastMapLocation.locationButton.SetEnabledHighlight(true);
+        var lastMapLocation = locations.Find(p => p.locationId == lastWorld);
+        if(lastMapLocation != null) {
+            lastMapLocation.locationButton.SetEnabledHighlight(true);
         }
     }
 
