@@ -16,9 +16,6 @@ public class BaiduAdManager : MonoBehaviour
             // true (skip) and every later read returns false.
             return ++skipInterstitialCounter < 4;
         }
-        private set
-        {
-        }
     }
 
     private void Start()

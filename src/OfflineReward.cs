@@ -111,8 +111,6 @@ public class OfflineReward : MonoBehaviour
         coinsParticles.Emit(50);
         UIManager.HideUiElement("DailyReward", "MainScreen");
 
-        float start = Time.time;
-
         // Runs until the particle system stops. On each frame every particle farther than 0.1
         // units from Target is pulled toward it.
         while (coinsParticles.isPlaying)

@@ -120,7 +120,6 @@ public class RewardPopupUI : MonoBehaviour {
     IEnumerator PlayEffectAndClose() {
         coinsParticles.Emit(50);
         UIManager.HideUiElement("GameOverPopup", "MainScreen");
-        var time = Time.time;
 
         // Each frame, live particles are pulled toward Target; ones within 0.1 are left alone. The
         // callback runs once the system stops playing.

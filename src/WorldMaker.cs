@@ -118,14 +118,10 @@ public class WorldMaker : MonoBehaviour {
             return;
         }
 
-        float currentDistance = 0f;
-        int count = 0;
-
         var first = blockList.First.Value;
         // A tile is recycled once its end is more than distancePast behind the car.
         while (first.transform.position.z + first.EndPoint.localPosition.z + distancePast < player.transform.position.z) {
-            var cur = blockList.First;
-            worldBlocksPool.Despawn(cur.Value.transform, worldBlocksPool.transform);
+            worldBlocksPool.Despawn(first.transform, worldBlocksPool.transform);
             blockList.RemoveFirst();
             first = blockList.First.Value;
         }
@@ -137,10 +133,8 @@ public class WorldMaker : MonoBehaviour {
             trans.position = latestPoint;
             WorldTileBlock tileBlock = trans.GetComponent<WorldTileBlock>();
             latestPoint = latestPoint + tileBlock.EndPoint.localPosition;
-            currentDistance += Mathf.Abs(tileBlock.EndPoint.position.z - tileBlock.StartPoint.position.z);
 
             blockList.AddLast(tileBlock);
-            count++;
         }
     }
 
@@ -177,16 +171,12 @@ public class WorldMaker : MonoBehaviour {
 
 
 
-        float currentDistance = 0f;
-        int count = 0;
-
         if (0 < cloudBlockList.Count)
         {
             var first = cloudBlockList.First.Value;
             while (first.transform.position.z + distancePast < player.transform.position.z)
             {
-                var cur = cloudBlockList.First;
-                cloudBlocksPool.Despawn(cur.Value.transform, cloudBlocksPool.transform);
+                cloudBlocksPool.Despawn(first, cloudBlocksPool.transform);
                 cloudBlockList.RemoveFirst();
                 first = cloudBlockList.First.Value;
             }
