@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The example's own scene, built in this process, for what no typed command reaches.
-public class MendTests {
+public class SceneTests {
     static readonly GameObject Scene = Build();
 
     static GameObject Build() {
